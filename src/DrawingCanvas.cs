@@ -249,11 +249,12 @@ namespace ModbusRTU
             }
 
             System.Drawing.Point[] points;
-            // DrawLines needs at least two points. The second slot stays at the default (0,0).
+            // DrawLines needs at least two points. A lone point fills both slots and draws as a dot.
             if (pts.Count < 2)
             {
                 points = new System.Drawing.Point[2];
                 points[0] = pts[0];
+                points[1] = pts[0];
             }
             else
             {
@@ -285,8 +286,13 @@ namespace ModbusRTU
                 , IntPtr.Zero
                 , System.Windows.Int32Rect.Empty
                 , System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions());
+            // The BitmapSource holds its own copy, so the GDI handle is released here.
+            DeleteObject(ptr);
             return imgSource;
         }
+
+        [System.Runtime.InteropServices.DllImport("gdi32.dll")]
+        private static extern bool DeleteObject(IntPtr hObject);
 
         #region Convert
 
