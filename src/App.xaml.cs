@@ -19,7 +19,7 @@ namespace ModbusRTU
             {
                 System.IO.Directory.CreateDirectory(logPath);//创建文件夹
             }
-            String path = System.IO.Path.Combine(logPath, String.Format("{0}_Log.txt", DateTime.Now.ToString("yyyyMMdd hh-mm-ss")));
+            String path = System.IO.Path.Combine(logPath, String.Format("{0}_Log.txt", DateTime.Now.ToString("yyyyMMdd HH-mm-ss")));
             // FileMode.Create overwrites a log file with the same name. FileShare.Read lets other
             // programs open the log while this run still holds it.
             FileStream fs = new FileStream(path, FileMode.Create, FileAccess.Write, FileShare.Read);

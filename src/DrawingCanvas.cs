@@ -124,11 +124,16 @@ namespace ModbusRTU
         {
             DrawingVisual TempdrawingVisual = new DrawingVisual();
             DrawingContext drawingContext = TempdrawingVisual.RenderOpen();
+            // The previous bitmap is no longer shown (the image source holds a copy), so it is released.
+            mybitmap?.Dispose();
             mybitmap = new Bitmap((int)this.ActualWidth, (int)this.ActualHeight);//绘制波形图Bitmap 
             Graphics g = Graphics.FromImage(mybitmap);
             g.Clear(System.Drawing.Color.White);
             Rectangle rect = new Rectangle(0, 0, (int)this.ActualWidth, (int)this.ActualHeight);
-            g.FillRectangle(new SolidBrush(System.Drawing.Color.White), rect);
+            using (SolidBrush brush = new SolidBrush(System.Drawing.Color.White))
+            {
+                g.FillRectangle(brush, rect);
+            }
             System.Windows.Rect r;
             r = new Rect(0, 0, (int)this.ActualWidth, (int)this.ActualHeight);
             System.Drawing.Point pt;
@@ -149,7 +154,10 @@ namespace ModbusRTU
             // Next(n) gives values from 0 to n-1, and the modulo keeps y inside the canvas height.
             pt1.Y = rm.Next(DateTime.Now.Millisecond) % (int)this.ActualHeight;
             ptlist[(int)this.ActualWidth / 5 - 1] = pt1;
-            g.DrawLines(new System.Drawing.Pen(color, 1), ptlist);
+            using (System.Drawing.Pen pen = new System.Drawing.Pen(color, 1))
+            {
+                g.DrawLines(pen, ptlist);
+            }
 
             // Each of the three curves shifts the same shared array again, so a single call
             // advances it by three samples.
@@ -163,7 +171,10 @@ namespace ModbusRTU
             pt2.X = (int)this.ActualWidth;
             pt2.Y = rm.Next(DateTime.Now.Millisecond) % (int)this.ActualHeight;
             ptlist[(int)this.ActualWidth / 5 - 1] = pt2;
-            g.DrawLines(new System.Drawing.Pen(System.Drawing.Color.Red, 1), ptlist);
+            using (System.Drawing.Pen pen = new System.Drawing.Pen(System.Drawing.Color.Red, 1))
+            {
+                g.DrawLines(pen, ptlist);
+            }
 
             for (int i = 0; i < (int)this.ActualWidth / 5 - 1; i++)
             {
@@ -175,8 +186,11 @@ namespace ModbusRTU
             pt3.X = (int)this.ActualWidth;
             pt3.Y = rm.Next(DateTime.Now.Millisecond) % (int)this.ActualHeight;
             ptlist[(int)this.ActualWidth / 5 - 1] = pt3;
-            g.DrawLines(new System.Drawing.Pen(System.Drawing.Color.Black, 1), ptlist);
-
+            using (System.Drawing.Pen pen = new System.Drawing.Pen(System.Drawing.Color.Black, 1))
+            {
+                g.DrawLines(pen, ptlist);
+            }
+            g.Dispose();
 
             drawingContext.DrawImage(ChangeBitmapToImageSource(mybitmap), r);
             drawingContext.Close();
@@ -199,12 +213,17 @@ namespace ModbusRTU
             //绘制波形图
             DrawingVisual TempdrawingVisual = new DrawingVisual();
             DrawingContext drawingContext = TempdrawingVisual.RenderOpen();
+            // The previous bitmap is no longer shown (the image source holds a copy), so it is released.
+            mybitmap?.Dispose();
             mybitmap = new Bitmap((int)this.ActualWidth, (int)this.ActualHeight);//绘制波形图Bitmap
 
             Graphics g = Graphics.FromImage(mybitmap);
             g.Clear(System.Drawing.Color.Black);
             Rectangle rect = new Rectangle(0, 0, (int)this.ActualWidth, (int)this.ActualHeight);
-            g.FillRectangle(new SolidBrush(System.Drawing.Color.Black), rect);
+            using (SolidBrush brush = new SolidBrush(System.Drawing.Color.Black))
+            {
+                g.FillRectangle(brush, rect);
+            }
             System.Windows.Rect r;
             r = new Rect(0, 0, (int)this.ActualWidth, (int)this.ActualHeight);
 
@@ -249,8 +268,9 @@ namespace ModbusRTU
             }
 
             System.Drawing.Point[] points;
-            // DrawLines needs at least two points. A lone point fills both slots and draws as a dot.
-            if (pts.Count < 2)
+            // DrawLines needs at least two points. A lone point fills both slots and draws as a dot;
+            // with no point inside XMin..XMax only the background is drawn.
+            if (pts.Count == 1)
             {
                 points = new System.Drawing.Point[2];
                 points[0] = pts[0];
@@ -260,8 +280,14 @@ namespace ModbusRTU
             {
                 points = pts.ToArray();
             }
-            g.DrawLines(new System.Drawing.Pen(griph.MyColor, 1), points);
-
+            if (points.Length > 1)
+            {
+                using (System.Drawing.Pen pen = new System.Drawing.Pen(griph.MyColor, 1))
+                {
+                    g.DrawLines(pen, points);
+                }
+            }
+            g.Dispose();
 
             drawingContext.DrawImage(ChangeBitmapToImageSource(mybitmap), r);
             drawingContext.Close();
