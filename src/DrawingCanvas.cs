@@ -99,12 +99,12 @@ namespace ModbusRTU
         }
 
         //绘制波形图
-        public Visual Polyline(PointCollection points, System.Windows.Media.Brush color, double thinkness)
+        public Visual Polyline(PointCollection points, System.Windows.Media.Brush color, double thickness)
         {
             DrawingVisual TempdrawingVisual = new DrawingVisual();
             DrawingContext drawingContext = TempdrawingVisual.RenderOpen();
 
-            System.Windows.Media.Pen pen = new System.Windows.Media.Pen(color, thinkness);
+            System.Windows.Media.Pen pen = new System.Windows.Media.Pen(color, thickness);
             // A frozen pen is read-only and can be shared without change tracking while the lines
             // are drawn.
             pen.Freeze();
