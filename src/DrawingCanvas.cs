@@ -134,10 +134,8 @@ namespace ModbusRTU
             {
                 g.FillRectangle(brush, rect);
             }
-            System.Windows.Rect r;
-            r = new Rect(0, 0, (int)this.ActualWidth, (int)this.ActualHeight);
+            System.Windows.Rect r = new Rect(0, 0, (int)this.ActualWidth, (int)this.ActualHeight);
             System.Drawing.Point pt;
-            pt = new System.Drawing.Point();
 
             // ptlist needs at least ActualWidth/5 entries. Each pass moves every point 5 px left
             // and drops the oldest. For example, a width of 500 means 100 points, with the new
@@ -148,8 +146,7 @@ namespace ModbusRTU
                 ptlist[i] = new System.Drawing.Point(pt.X - 5, pt.Y);
             }
 
-            System.Drawing.Point pt1;
-            pt1 = new System.Drawing.Point();
+            System.Drawing.Point pt1 = new System.Drawing.Point();
             pt1.X = (int)this.ActualWidth;
             // Next(n) gives values from 0 to n-1, and the modulo keeps y inside the canvas height.
             pt1.Y = rm.Next(DateTime.Now.Millisecond) % (int)this.ActualHeight;
@@ -166,8 +163,7 @@ namespace ModbusRTU
                 pt = ptlist[i + 1];
                 ptlist[i] = new System.Drawing.Point(pt.X - 5, pt.Y);
             }
-            System.Drawing.Point pt2;
-            pt2 = new System.Drawing.Point();
+            System.Drawing.Point pt2 = new System.Drawing.Point();
             pt2.X = (int)this.ActualWidth;
             pt2.Y = rm.Next(DateTime.Now.Millisecond) % (int)this.ActualHeight;
             ptlist[(int)this.ActualWidth / 5 - 1] = pt2;
@@ -181,8 +177,7 @@ namespace ModbusRTU
                 pt = ptlist[i + 1];
                 ptlist[i] = new System.Drawing.Point(pt.X - 5, pt.Y);
             }
-            System.Drawing.Point pt3;
-            pt3 = new System.Drawing.Point();
+            System.Drawing.Point pt3 = new System.Drawing.Point();
             pt3.X = (int)this.ActualWidth;
             pt3.Y = rm.Next(DateTime.Now.Millisecond) % (int)this.ActualHeight;
             ptlist[(int)this.ActualWidth / 5 - 1] = pt3;
@@ -224,8 +219,7 @@ namespace ModbusRTU
             {
                 g.FillRectangle(brush, rect);
             }
-            System.Windows.Rect r;
-            r = new Rect(0, 0, (int)this.ActualWidth, (int)this.ActualHeight);
+            System.Windows.Rect r = new Rect(0, 0, (int)this.ActualWidth, (int)this.ActualHeight);
 
 
             int width = (int)this.ActualWidth;
@@ -233,19 +227,19 @@ namespace ModbusRTU
             int perPointWidth = width / griph.ShowCount;
             // Values above YMax give a negative height and values below YMin exceed the canvas.
             // YMax equal to YMin divides by zero.
-            double heightPercent = (double)(YMax - receiveData.Data) / (double)(YMax - YMin);
+            double heightPercent = (double)(YMax - receiveData.Data) / (YMax - YMin);
             int height = (int)(this.ActualHeight * heightPercent);
 
             List<System.Drawing.Point> pts = new List<System.Drawing.Point>();
-            System.Drawing.Point ptNew = new System.Drawing.Point();
+            System.Drawing.Point ptNew;
             if (griph.MyPoints.Count == 1)
             {
                 // Time is mapped linearly onto the width. With XMin..XMax spanning 60 s, a point
                 // 30 s after XMin and a width of 600, x = 300.
-                int xData = (int)(((griph.MyPoints[0].DataTime - XMin).TotalSeconds / (XMax - XMin).TotalSeconds) * (double)this.ActualWidth);
+                int xData = (int)(((griph.MyPoints[0].DataTime - XMin).TotalSeconds / (XMax - XMin).TotalSeconds) * this.ActualWidth);
                 // y is flipped so larger values sit higher. With YMax 100, YMin 0, a value of 25
                 // and a height of 200, y = 150.
-                int yData = (int)(((double)(YMax - griph.MyPoints[0].Data) / (double)(YMax - YMin)) * (double)this.ActualHeight);
+                int yData = (int)(((double)(YMax - griph.MyPoints[0].Data) / (YMax - YMin)) * this.ActualHeight);
                 ptNew = new System.Drawing.Point(xData, yData);
                 pts.Add(ptNew);
             }
@@ -260,8 +254,8 @@ namespace ModbusRTU
                     {
                         break;
                     }
-                    int xData = (int)(((griph.MyPoints[i - 1].DataTime - XMin).TotalSeconds / (XMax - XMin).TotalSeconds) * (double)this.ActualWidth);
-                    int yData = (int)(((double)(YMax - griph.MyPoints[i - 1].Data) / (double)(YMax - YMin)) * (double)this.ActualHeight);
+                    int xData = (int)(((griph.MyPoints[i - 1].DataTime - XMin).TotalSeconds / (XMax - XMin).TotalSeconds) * this.ActualWidth);
+                    int yData = (int)(((double)(YMax - griph.MyPoints[i - 1].Data) / (YMax - YMin)) * this.ActualHeight);
                     ptNew = new System.Drawing.Point(xData, yData);
                     pts.Add(ptNew);
                 }
